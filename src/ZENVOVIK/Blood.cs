@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace ZENVOVIK {
+    public class Blood : MonoBehaviour {
+        public void Show() {
+            gameObject.SetActive(true);
+        }
+    }
+}
