@@ -201,6 +201,8 @@ namespace UnityEngine
         public float x, y, z, w;
 
         public static Quaternion identity => new Quaternion { w = 1 };
+
+        public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00}, {w:0.00})";
     }
 
     public static class Random
