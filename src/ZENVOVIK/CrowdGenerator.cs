@@ -107,7 +107,7 @@ namespace ZENVOVIK {
         
         /// <summary>
         /// Blood marks are reused in a ring: the tenth call moves the first mark again, so at most
-        /// nine show at once. The loot flag is not read here.
+        /// nine show at once. With throwNewLoot the loot objects are reused the same way.
         /// </summary>
         public void ShowNewBlood(Vector3 position, bool throwNewLoot) {
             bloodList[bloodIndex].transform.position = position;
@@ -115,6 +115,14 @@ namespace ZENVOVIK {
     
             bloodIndex++;
             if (bloodIndex >= bloodList.Count) bloodIndex = 0;
+            
+            if (throwNewLoot) {
+                lootList[lootIndex].transform.position = position;
+                lootList[lootIndex].SetActive(true);
+                
+                lootIndex++;
+                if (lootIndex >= lootList.Count) lootIndex = 0;
+            }
         }
         
         void Update() {
