@@ -112,8 +112,6 @@ namespace UnityEngine
             foreach (Transform child in transform) found.AddRange(child.GetComponentsInChildren<T>());
             return found.ToArray();
         }
-
-        public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
