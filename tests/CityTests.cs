@@ -218,6 +218,13 @@ public class CityTests
         Game.Run("run 2; enter Car Walker(Clone)#1; run 0.3");
         Assert.Equal(6f, agent.speed);
         Assert.True(Game.Get<Animator>("Walker(Clone)#1").GetCurrentAnimatorStateInfo(0).IsName("Move_Sprint450"));
+        Transform walker = Program.Find("Walker(Clone)#1").transform;
+        for (int i = 0; i < 31; i++)
+        {
+            walker.position = new Vector3(5, 0, 5);
+            Game.Run("run 1");
+        }
+        Assert.NotEqual(6f, agent.speed);
     }
 
     [Fact]
@@ -250,6 +257,7 @@ public class CityTests
         Assert.Single(Played("Walker(Clone)#1"));
         Assert.False(Program.Find("RaceInformation").activeSelf);
         Assert.Equal(0, CarManagerExtended.CAR_MANAGER_EXTENDED.actualKilledPeople);
+        Assert.Equal(0, ConfigSaver.CONFIG_SAVER.parameters.actualTotalCash);
 
         Game.Run("press EnterCar; stay DoorDetector_1 MainCharacter; run 0.1");
         float timer = CarManagerExtended.CAR_MANAGER_EXTENDED.raceTimer;
@@ -259,6 +267,7 @@ public class CityTests
         Assert.Equal(timer + 10f, CarManagerExtended.CAR_MANAGER_EXTENDED.raceTimer);
         Assert.Equal(1, CarManagerExtended.CAR_MANAGER_EXTENDED.actualKilledPeople);
         Assert.Equal(1, CharacterManager.CHARACTER_MANAGER.actualKills);
+        Assert.Equal(1, ConfigSaver.CONFIG_SAVER.parameters.actualTotalCash);
     }
 
     [Fact]

@@ -240,7 +240,8 @@ namespace ZENVOVIK
 
                         //Show score effect :)
                         ConfigParameters config = ConfigSaver.CONFIG_SAVER.parameters;
-                        config.actualTotalCash = config.actualTotalCash;
+                        // Each scored kill adds one point to the cash.
+                        config.actualTotalCash += 1;
 					
 						// Each scored kill adds 10 seconds to the race timer.
 						CarManagerExtended.CAR_MANAGER_EXTENDED.raceTimer += 10f;
@@ -458,7 +459,7 @@ namespace ZENVOVIK
 						// Next forced change in 4 to 9 seconds.
 						counterBetweenStateChanges = Random.Range(4, 10);
 
-						// runScared is only cut short by reaching its target.
+						// Here runScared is only cut short by reaching its target.
 						if (this.state == State.idle || this.state == State.walk || this.state == State.run || haveReachedTheTarget == true)
 						{
 							// The integer roll gives 40% idle and 60% walk; run comes only from an
@@ -506,6 +507,7 @@ namespace ZENVOVIK
 
 			counterBetweenStateChanges -= Time.deltaTime;
 			timeBetweenUpdates -= Time.deltaTime;
+			scaredCounter -= Time.deltaTime;
 
 			timeBeforeBeScared -= Time.deltaTime;
 			if (timeBeforeBeScared <= 0f) timeBeforeBeScared = 0f;
