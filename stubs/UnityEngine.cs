@@ -46,6 +46,9 @@ namespace UnityEngine
             Host.scene.Remove(obj);
         }
 
+        /// <summary>A texture or other object that is not in the scene.</summary>
+        public static void Destroy(Object obj) => obj.destroyed = true;
+
         public static void DontDestroyOnLoad(GameObject target) => target.kept = true;
     }
 

@@ -319,6 +319,8 @@ public class CityTests
         Assert.Same(texture, image.texture);
         Assert.True(image.enabled);
         Assert.Equal(BasicDefines.TOO_FAR_POSITION, Program.Find("CameraB").transform.position);
+        Host.LoadScene(Scenes.Menu);
+        Assert.False(texture);
     }
 
     [Fact]

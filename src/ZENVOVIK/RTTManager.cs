@@ -52,6 +52,12 @@ namespace ZENVOVIK
 
 		}
 
+		public void OnDestroy()
+		{
+			// Made with new, so it is not freed with the scene.
+			if (rtt) Destroy(rtt);
+		}
+
 
 	}
 }
