@@ -91,9 +91,8 @@ namespace ZENVOVIK {
         /// </summary>
         private void EnablePolice(int i) {
             if (MainCharacter.MAIN_CHARACTER) {
-                Vector3 mainCharPos = transform.position;
                 policeList[i].gameObject.SetActive(true);
-                policeList[i].Resurrect(false, mainCharPos);
+                policeList[i].Resurrect(false, transform.position);
             }
         }
         
