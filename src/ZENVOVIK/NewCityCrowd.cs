@@ -239,9 +239,8 @@ namespace ZENVOVIK
 
 
                         //Show score effect :)
-                        ConfigParameters config = ConfigSaver.CONFIG_SAVER.parameters;
                         // Each scored kill adds one point to the cash.
-                        config.actualTotalCash += 1;
+                        ConfigSaver.CONFIG_SAVER.parameters.actualTotalCash += 1;
 					
 						// Each scored kill adds 10 seconds to the race timer.
 						CarManagerExtended.CAR_MANAGER_EXTENDED.raceTimer += 10f;
@@ -447,20 +446,19 @@ namespace ZENVOVIK
 				if (timeBetweenUpdates <= 0f)
 				{
 					timeBetweenUpdates = 0.2f;
-					// This local shadows the state field; it is the animator's layer 0 state.
-					var state = actualAnimator.GetCurrentAnimatorStateInfo(0);
+					var animatorState = actualAnimator.GetCurrentAnimatorStateInfo(0);
 					
 					CatchAnimationsAndPlayerSpeed();
 					
 					// No path counts as reached, so a failed path makes it pick a new target.
-					bool haveReachedTheTarget = false || !meshAgent.hasPath || (meshAgent.remainingDistance <= meshAgent.stoppingDistance);
+					bool haveReachedTheTarget = !meshAgent.hasPath || (meshAgent.remainingDistance <= meshAgent.stoppingDistance);
 					if (counterBetweenStateChanges <= 0f || haveReachedTheTarget)
 					{
 						// Next forced change in 4 to 9 seconds.
 						counterBetweenStateChanges = Random.Range(4, 10);
 
 						// Here runScared is only cut short by reaching its target.
-						if (this.state == State.idle || this.state == State.walk || this.state == State.run || haveReachedTheTarget == true)
+						if (this.state == State.idle || this.state == State.walk || this.state == State.run || haveReachedTheTarget)
 						{
 							// The integer roll gives 40% idle and 60% walk; run comes only from an
 							// expired runScared.
@@ -492,7 +490,7 @@ namespace ZENVOVIK
 					//Animation blend!
 					if (actualAnimationName.Length > 0 && !actualAnimator.IsInTransition(0))
                     {
-                        if (!state.IsName(actualAnimationName))
+                        if (!animatorState.IsName(actualAnimationName))
                         {
 						
 							actualAnimator.CrossFade(actualAnimationName, 0.2f);
