@@ -42,7 +42,7 @@ namespace ZENVOVIK
 			{
 				for (int i = 0; i < weaponList.Count; i++)
 				{
-					weaponList[i].gameObject.SetActive(i == enabledIndex);
+					weaponList[i].SetActive(i == enabledIndex);
 				}
 			}
 		}
